@@ -1,0 +1,9 @@
+namespace XlsxToHtmlConverter.Base.Specification.Html;
+
+/// <summary>
+/// The kinds of HTML elements.
+/// </summary>
+public enum HtmlElementType
+{
+    Paired,
+}
