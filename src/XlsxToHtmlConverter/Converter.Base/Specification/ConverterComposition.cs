@@ -20,5 +20,5 @@ public class ConverterComposition
     /// <summary>
     /// Turns a colour element into a CSS colour.
     /// </summary>
-    public IConverterBase<OpenXmlElement, string> XlsxColorConverter { get; set; } = null!;
+    public IConverterBase<OpenXmlElement, string> XlsxColorConverter { get; set; } = new DefaultXlsxColorConverter();
 }

@@ -1,5 +1,7 @@
 namespace XlsxToHtmlConverter.Base.Specification;
 
+using DocumentFormat.OpenXml.Drawing;
+
 using System.Collections.Generic;
 
 /// <summary>
@@ -11,4 +13,9 @@ public class ConverterContext
     /// Values computed once and reused.
     /// </summary>
     public Dictionary<object, object> Cache { get; } = new();
+
+    /// <summary>
+    /// The workbook's theme, for theme colours.
+    /// </summary>
+    public Theme? Theme { get; set; }
 }
