@@ -103,7 +103,7 @@ public class DefaultXlsxFontConverter : IConverterBase<OpenXmlElement, XlsxStyle
 
             if (properties.Capital?.Value is not null)
             {
-                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextTransformExact, properties.Capital.Value! switch
+                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextTransformExact, properties.Capital.Value switch
                 {
                     _ when properties.Capital.Value == TextCapsValues.All => "uppercase",
                     _ when properties.Capital.Value == TextCapsValues.Small => "lowercase",
@@ -129,7 +129,7 @@ public class DefaultXlsxFontConverter : IConverterBase<OpenXmlElement, XlsxStyle
                     continue;
                 }
 
-                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextSizeNumeric, Common.Format(fontSize.Val!.Value * (4d / 3d), configuration)), context, configuration));
+                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextSizeNumeric, Common.Format(fontSize.Val.Value * (4d / 3d), configuration)), context, configuration));
                 continue;
             }
 
@@ -141,7 +141,7 @@ public class DefaultXlsxFontConverter : IConverterBase<OpenXmlElement, XlsxStyle
                     continue;
                 }
 
-                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextFamilyTextual, WebUtility.HtmlEncode(runFont.Val!.Value)), context, configuration));
+                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextFamilyTextual, WebUtility.HtmlEncode(runFont.Val.Value)), context, configuration));
                 continue;
             }
 
@@ -153,7 +153,7 @@ public class DefaultXlsxFontConverter : IConverterBase<OpenXmlElement, XlsxStyle
                     continue;
                 }
 
-                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextFamilyTextual, WebUtility.HtmlEncode(fontName.Val!.Value)), context, configuration));
+                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, HtmlStyleType.TextFamilyTextual, WebUtility.HtmlEncode(fontName.Val.Value)), context, configuration));
                 continue;
             }
 
@@ -210,7 +210,7 @@ public class DefaultXlsxFontConverter : IConverterBase<OpenXmlElement, XlsxStyle
                     continue;
                 }
 
-                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, verticalTextAlignment.Val.Value! switch
+                result.Styles.Apply(configuration.ConverterComposition.HtmlStylizer.Convert(new(null, verticalTextAlignment.Val.Value switch
                 {
                     _ when verticalTextAlignment.Val.Value == OX::VerticalAlignmentRunValues.Superscript => HtmlStyleType.AlignmentVerticalSuperscript,
                     _ when verticalTextAlignment.Val.Value == OX::VerticalAlignmentRunValues.Subscript => HtmlStyleType.AlignmentVerticalSubscript,
