@@ -6,6 +6,7 @@ using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Drawing;
 using OX = DocumentFormat.OpenXml.Spreadsheet;
 
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 
@@ -24,7 +25,7 @@ public class DefaultXlsxFontConverter : IConverterBase<OpenXmlElement, XlsxStyle
         }
 
         var result = new XlsxStylesLayer(null);
-        var textDecorationExactParameters = new System.Collections.Generic.List<string>();
+        var textDecorationExactParameters = new List<string>();
 
         // Apply definitions from TextCharacterPropertiesType element.
         if (value is TextCharacterPropertiesType properties)
